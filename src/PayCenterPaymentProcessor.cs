@@ -194,9 +194,8 @@ namespace Nop.Plugin.Payments.PayCenter
         /// <returns>View component type</returns>
         public Type GetPublicViewComponent()
         {
-            // The component type comes from the CardLink namespace, even though this plugin's
-            // settings and routes use PayCenter names.
-            return typeof(Nop.Plugin.Payments.CardLink.Components.PaymentPayCenterViewComponent);
+            // The component that renders the payment info at checkout.
+            return typeof(Nop.Plugin.Payments.PayCenter.Components.PaymentPayCenterViewComponent);
         }
 
         /// <summary>
@@ -241,11 +240,11 @@ namespace Nop.Plugin.Payments.PayCenter
             string billCity = BillingAddr.City;
             string billAddress = BillingAddr.Address1;
 
-            // Transport security mode makes the SOAP client require HTTPS, which matches the https
-            // endpoint below.
+            // Transport security mode makes the SOAP client require HTTPS, so the ticketing service
+            // address must be an https one.
             System.ServiceModel.BasicHttpBinding httpBinding = new System.ServiceModel.BasicHttpBinding() { Name = "TicketingServiceSoap" };
             httpBinding.Security.Mode = System.ServiceModel.BasicHttpSecurityMode.Transport;
-            System.ServiceModel.EndpointAddress EndPointAddress = new System.ServiceModel.EndpointAddress("https://paycenter.piraeusbank.gr/services/tickets/issuer.asmx");
+            System.ServiceModel.EndpointAddress EndPointAddress = new System.ServiceModel.EndpointAddress(_payCenterPaymentSettings.TicketingServiceUrl);
                 _ticketService = new ServiceReference.TicketingServiceSoapClient(httpBinding,EndPointAddress);
 
             // For a Buy request the preauthorisation expiry is forced to 0. Otherwise the setting
@@ -294,8 +293,8 @@ namespace Nop.Plugin.Payments.PayCenter
                 ticketJson["Password"] = "***";
                 // Logging failures are swallowed so they never block the redirect below.
                 await _logger.InsertLogAsync(Core.Domain.Logging.LogLevel.Information, "PayCenter Ticket json", ticketJson.ToJsonString());
-                await _logger.InsertLogAsync(Core.Domain.Logging.LogLevel.Information, "PayCenter Ticket result description ", tret.ResultCode.ToString());
-                await _logger.InsertLogAsync(Core.Domain.Logging.LogLevel.Information, "PayCenter Ticket result code", tret.ResultDescription);
+                await _logger.InsertLogAsync(Core.Domain.Logging.LogLevel.Information, "PayCenter Ticket result description ", tret.ResultDescription);
+                await _logger.InsertLogAsync(Core.Domain.Logging.LogLevel.Information, "PayCenter Ticket result code", tret.ResultCode);
                 await _logger.InsertLogAsync(Core.Domain.Logging.LogLevel.Information, "PayCenter TRANS Ticket ID", tret.TranTicket);
                 await _logger.InsertLogAsync(Core.Domain.Logging.LogLevel.Information, "PayCenter orderid", postProcessPaymentRequest.Order.Id.ToString());
             }
@@ -513,6 +512,14 @@ namespace Nop.Plugin.Payments.PayCenter
         #endregion
 
         #region Properies
+
+        /// <summary>
+        /// Gets the licence type that the check gave when this processor was built
+        /// </summary>
+        public LicType LicenceType
+        {
+            get { return _licenceType; }
+        }
 
         /// <summary>
         /// Gets a view component for displaying plugin in public store

@@ -39,5 +39,13 @@ namespace Nop.Plugin.Payments.PayCenter
         /// Checked once per processor instance. The install value keeps the method hidden.
         /// </summary>
         public string ActivationCode { get; set; }
+        /// <summary>
+        /// Steps "amount-count" joined by "|", giving the most instalments below each amount.
+        /// </summary>
+        public string InstallmentsSteps { get; set; }
+        /// <summary>
+        /// The address of the bank's ticketing service that PostProcessPaymentAsync calls.
+        /// </summary>
+        public string TicketingServiceUrl { get; set; } = "https://paycenter.piraeusbank.gr/services/tickets/issuer.asmx";
     }
 }

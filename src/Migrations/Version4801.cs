@@ -9,7 +9,7 @@ namespace Nop.Plugin.Payments.PayCenter.Migrations;
 /// The timestamp string orders this step among the plugin's other migrations, and Update marks it
 /// to run when an installed plugin is upgraded rather than on a fresh install.
 /// </summary>
-[NopMigration("2026/02/26 11:00:11:2551770", "PayCenter Add Installments steps", MigrationProcessType.Update)]
+[NopMigration("2026/02/27 11:00:11:2551770", "PayCenter Add Installments steps", MigrationProcessType.Update)]
 public class Version4801 : AutoReversingMigration
 {
     /// <summary>

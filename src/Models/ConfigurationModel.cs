@@ -63,6 +63,8 @@ namespace Nop.Plugin.Payments.PayCenter.Models
         public int ExpirePreauth { get; set; }
         [NopResourceDisplayName("Plugins.Payments.PayCenter.Fields.ActivationCode")]
         public string ActivationCode { get; set; }
+        [NopResourceDisplayName("Plugins.Payments.PayCenter.Fields.InstallmentsSteps")]
+        public string InstallmentsSteps { get; set; }
         public string GenerateFeedResult { get; set; }
         public string AuthedicationOK { get; set; }
         #endregion
