@@ -36,7 +36,7 @@ public class InstallmentTests
         await host.Settings(settings => settings.InstallmentsSteps = "300");
         var info = await host.Browser().GetStringAsync("/Plugins/PaymentPayCenter/PaymentInfo");
         Assert.DoesNotContain("<select", info);
-        Assert.Contains(host.Get<ILogger>() is Logger logger ? logger.Logs : [], log => log.ShortMessage == "Could not calculate the number of installments");
+        Assert.Contains(((Logger)host.Get<ILogger>()).Logs, log => log.ShortMessage == "Could not calculate the number of installments");
     }
 
     [Fact]

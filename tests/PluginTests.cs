@@ -45,9 +45,12 @@ public class PluginTests
     public async Task PaymentMethodAnswers()
     {
         using var host = new ExampleHost();
+        await host.Settings(settings => settings.AdditionalFee = 2.5m);
         using var scope = host.Services.CreateScope();
         var method = scope.ServiceProvider.GetRequiredService<IPaymentMethod>();
 
+        Assert.Equal("Πληρωμή με χρεωστική ή πιστωτική κάρτα", await method.GetPaymentMethodDescriptionAsync());
+        Assert.Equal(2.5m, await method.GetAdditionalHandlingFeeAsync([]));
         Assert.True((await method.ProcessPaymentAsync(new ProcessPaymentRequest())).Success);
         Assert.Equal(["Capture method not supported"], (await method.CaptureAsync(new CapturePaymentRequest())).Errors);
         Assert.Equal(["Refund method not supported"], (await method.RefundAsync(new RefundPaymentRequest())).Errors);

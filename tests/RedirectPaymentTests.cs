@@ -11,8 +11,8 @@ public class RedirectPaymentTests
     private static async Task<(ExampleHost host, HttpClient browser, string location)> PlaceOrder(string username = "shop", TransactMode mode = TransactMode.Pending)
     {
         var host = new ExampleHost();
-        await host.Settings(settings => (settings.MerchantID, settings.AcquirerId, settings.PosId, settings.Username, settings.Password, settings.BankURL, settings.TransactMode)
-            = (123, 14, 456, username, "secret", "https://bank.test/redirection/pay.aspx", mode));
+        await host.Settings(settings => (settings.MerchantID, settings.AcquirerId, settings.PosId, settings.Username, settings.Password, settings.BankURL, settings.TransactMode, settings.AdditionalFee)
+            = (123, 14, 456, username, "secret", "https://bank.test/redirection/pay.aspx", mode, 1.5m));
         var browser = host.Browser();
         var response = await browser.PostAsync("/Confirm", null);
         return (host, browser, response.Headers.Location?.OriginalString);
@@ -33,6 +33,7 @@ public class RedirectPaymentTests
         Assert.Equal("/Plugins/PaymentPayCenter/Pay?orderid=1", location);
         var logs = ((Logger)host.Get<ILogger>()).Logs.ToDictionary(log => log.ShortMessage.Trim(), log => log.FullMessage);
         Assert.Contains("\"Password\":\"***\"", logs["PayCenter Ticket json"]);
+        Assert.Contains("\"Amount\":251.5,", logs["PayCenter Ticket json"]);
         Assert.DoesNotContain("secret", logs["PayCenter Ticket json"]);
         Assert.Equal("0", logs["PayCenter Ticket result code"]);
         Assert.Equal("Ticket issued", logs["PayCenter Ticket result description"]);

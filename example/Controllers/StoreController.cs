@@ -91,7 +91,7 @@ public class StoreController(Repository<Product> products, Repository<ShoppingCa
     {
         var customer = await workContext.GetCurrentCustomerAsync();
         var cart = await shoppingCartService.GetShoppingCartAsync(customer, ShoppingCartType.ShoppingCart);
-        var total = (await orderTotalCalculationService.GetShoppingCartTotalAsync(cart)).shoppingCartTotal ?? 0
+        var total = ((await orderTotalCalculationService.GetShoppingCartTotalAsync(cart)).shoppingCartTotal ?? 0)
             + await paymentMethod.GetAdditionalHandlingFeeAsync(cart);
         var result = await paymentMethod.ProcessPaymentAsync(new ProcessPaymentRequest { CustomerId = customer.Id, OrderTotal = total });
         if (!result.Success)
