@@ -285,6 +285,7 @@ namespace Nop.Plugin.Payments.PayCenter
             // The ticket call sits outside the try block, so a transport failure propagates to the
             // caller and neither redirect happens.
             var tret = _ticketService.IssueNewTicket(_ticketRequest);
+            _ticketService.Close();
             try
             {
                 // The request is round-tripped through JSON so the password hash can be masked
@@ -304,10 +305,10 @@ namespace Nop.Plugin.Payments.PayCenter
 
 
             // Only the result code "0" counts as success. Any other code sends the buyer to the
-            // error page with the bank's description in the query string.
+            // error page with the bank's description, escaped, in the query string.
             if (tret.ResultCode != "0")
             {
-                _httpContextAccessor.HttpContext.Response.Redirect("/Plugins/PaymentPayCenter/Error?res=" + tret.ResultDescription);
+                _httpContextAccessor.HttpContext.Response.Redirect("/Plugins/PaymentPayCenter/Error?res=" + Uri.EscapeDataString(tret.ResultDescription ?? ""));
             }
             else
             {

@@ -51,7 +51,7 @@ public class RedirectPaymentTests
     {
         var (host, browser, location) = await PlaceOrder(username: "");
         using var _ = host;
-        Assert.Equal("/Plugins/PaymentPayCenter/Error?res=Invalid merchant credentials", location);
+        Assert.Equal("/Plugins/PaymentPayCenter/Error?res=Invalid%20merchant%20credentials", location);
         Assert.Contains("Invalid merchant credentials", await browser.GetStringAsync(location));
     }
 
