@@ -41,7 +41,7 @@ namespace Nop.Plugin.Payments.PayCenter
         /// overwrites on every call.
         /// </summary>
         public ServiceReference.TicketRequest _ticketRequest = null;
-        public ServiceReference.TicketResponse _ticketRespose = null;
+        public ServiceReference.TicketResponse _ticketResponse = null;
         ServiceReference.TicketingServiceSoapClient _ticketService = null;
         private readonly ICustomerService _customerService;
         private readonly ILogger _logger;
@@ -512,7 +512,7 @@ namespace Nop.Plugin.Payments.PayCenter
 
         #endregion
 
-        #region Properies
+        #region Properties
 
         /// <summary>
         /// Gets the licence type that the check gave when this processor was built

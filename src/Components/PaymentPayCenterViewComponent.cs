@@ -59,7 +59,7 @@ namespace Nop.Plugin.Payments.PayCenter.Components
 
             if (!string.IsNullOrWhiteSpace(_payCenterPaymentSettings.InstallmentsSteps))
             {
-                installments = GetMaximunInstallments(_payCenterPaymentSettings.InstallmentsSteps, orderTotal);
+                installments = GetMaximumInstallments(_payCenterPaymentSettings.InstallmentsSteps, orderTotal);
             }
 
             if (installments > 0)
@@ -95,7 +95,7 @@ namespace Nop.Plugin.Payments.PayCenter.Components
         /// "300-3|1000-6", a total of 250 gives 3, a total of 500 gives 6, and a total of 1000 or
         /// more matches no step and gives 0.
         /// </summary>
-        private int GetMaximunInstallments(string formula,decimal? cart)
+        private int GetMaximumInstallments(string formula,decimal? cart)
         {
             if(cart==null) return 0;
             Dictionary<decimal,int> d=new Dictionary<decimal,int>();

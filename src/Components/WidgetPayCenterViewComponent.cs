@@ -29,7 +29,7 @@ namespace Nop.Plugin.Payments.PayCenter.Components
             // load. A null formula makes Split throw, and the catch turns that into 0.
             formula = _settingService.LoadSettingAsync<PayCenterPaymentSettings>().Result.InstallmentsSteps;
         }  
-        private int GetMaximunInstallments(string formula, decimal? productPrice)
+        private int GetMaximumInstallments(string formula, decimal? productPrice)
         {
             if (productPrice == null) return 0;
             Dictionary<decimal, int> d = new Dictionary<decimal, int>();
@@ -86,7 +86,7 @@ namespace Nop.Plugin.Payments.PayCenter.Components
                     pdm.CustomProperties.TryGetValue("NcMaxInstallments", out customMaxInstallments);
                     if (customMaxInstallments == null)
                     {
-                        dosis = GetMaximunInstallments(formula, pdm.ProductPrice.PriceValue);
+                        dosis = GetMaximumInstallments(formula, pdm.ProductPrice.PriceValue);
                     }
                     else
                     {
@@ -100,7 +100,7 @@ namespace Nop.Plugin.Payments.PayCenter.Components
                     pom.CustomProperties.TryGetValue("NcMaxInstallments", out customMaxInstallments);
                     if (customMaxInstallments == null)
                     {
-                        dosis = GetMaximunInstallments(formula, pom.ProductPrice.PriceValue);
+                        dosis = GetMaximumInstallments(formula, pom.ProductPrice.PriceValue);
                     }
                     else
                     {

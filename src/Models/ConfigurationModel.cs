@@ -66,7 +66,7 @@ namespace Nop.Plugin.Payments.PayCenter.Models
         [NopResourceDisplayName("Plugins.Payments.PayCenter.Fields.InstallmentsSteps")]
         public string InstallmentsSteps { get; set; }
         public string GenerateFeedResult { get; set; }
-        public string AuthedicationOK { get; set; }
+        public string AuthenticationOK { get; set; }
         #endregion
     }
 }
