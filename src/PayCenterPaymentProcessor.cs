@@ -284,7 +284,7 @@ namespace Nop.Plugin.Payments.PayCenter
 
             // The ticket call sits outside the try block, so a transport failure propagates to the
             // caller and neither redirect happens.
-            var tret = _ticketService.IssueNewTicket(_ticketRequest);
+            var ticketResult = _ticketService.IssueNewTicket(_ticketRequest);
             _ticketService.Close();
             try
             {
@@ -294,9 +294,9 @@ namespace Nop.Plugin.Payments.PayCenter
                 ticketJson["Password"] = "***";
                 // Logging failures are swallowed so they never block the redirect below.
                 await _logger.InsertLogAsync(Core.Domain.Logging.LogLevel.Information, "PayCenter Ticket json", ticketJson.ToJsonString());
-                await _logger.InsertLogAsync(Core.Domain.Logging.LogLevel.Information, "PayCenter Ticket result description ", tret.ResultDescription);
-                await _logger.InsertLogAsync(Core.Domain.Logging.LogLevel.Information, "PayCenter Ticket result code", tret.ResultCode);
-                await _logger.InsertLogAsync(Core.Domain.Logging.LogLevel.Information, "PayCenter TRANS Ticket ID", tret.TranTicket);
+                await _logger.InsertLogAsync(Core.Domain.Logging.LogLevel.Information, "PayCenter Ticket result description ", ticketResult.ResultDescription);
+                await _logger.InsertLogAsync(Core.Domain.Logging.LogLevel.Information, "PayCenter Ticket result code", ticketResult.ResultCode);
+                await _logger.InsertLogAsync(Core.Domain.Logging.LogLevel.Information, "PayCenter TRANS Ticket ID", ticketResult.TranTicket);
                 await _logger.InsertLogAsync(Core.Domain.Logging.LogLevel.Information, "PayCenter orderid", postProcessPaymentRequest.Order.Id.ToString());
             }
             catch (Exception)
@@ -306,9 +306,9 @@ namespace Nop.Plugin.Payments.PayCenter
 
             // Only the result code "0" counts as success. Any other code sends the buyer to the
             // error page with the bank's description, escaped, in the query string.
-            if (tret.ResultCode != "0")
+            if (ticketResult.ResultCode != "0")
             {
-                _httpContextAccessor.HttpContext.Response.Redirect("/Plugins/PaymentPayCenter/Error?res=" + Uri.EscapeDataString(tret.ResultDescription ?? ""));
+                _httpContextAccessor.HttpContext.Response.Redirect("/Plugins/PaymentPayCenter/Error?res=" + Uri.EscapeDataString(ticketResult.ResultDescription ?? ""));
             }
             else
             {

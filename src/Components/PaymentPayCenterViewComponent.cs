@@ -98,7 +98,7 @@ namespace Nop.Plugin.Payments.PayCenter.Components
         private int GetMaximumInstallments(string formula,decimal? cart)
         {
             if(cart==null) return 0;
-            Dictionary<decimal,int> d=new Dictionary<decimal,int>();
+            Dictionary<decimal,int> steps=new Dictionary<decimal,int>();
             try
             {
                 var split = formula.Split('|');
@@ -111,12 +111,12 @@ namespace Nop.Plugin.Payments.PayCenter.Components
                     int.TryParse(opts[1], out installments);
                     // A repeated amount, or a step with no "-", throws and is caught below, so the
                     // whole formula then yields 0. Unparsable parts become 0 without any error.
-                    d.Add(price, installments);
+                    steps.Add(price, installments);
                 }
                 // Dictionary order follows insertion for add-only use, so steps must be written
                 // with rising amounts, because the first amount above the total wins. An unmatched
                 // total takes the default pair, whose count is 0.
-                var actual = d.Where(c => c.Key > cart).FirstOrDefault().Value;
+                var actual = steps.Where(c => c.Key > cart).FirstOrDefault().Value;
                 return actual;
             }
             catch (Exception ex)

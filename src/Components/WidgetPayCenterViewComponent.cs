@@ -32,7 +32,7 @@ namespace Nop.Plugin.Payments.PayCenter.Components
         private int GetMaximumInstallments(string formula, decimal? productPrice)
         {
             if (productPrice == null) return 0;
-            Dictionary<decimal, int> d = new Dictionary<decimal, int>();
+            Dictionary<decimal, int> steps = new Dictionary<decimal, int>();
             try
             {
                 var split = formula.Split('|');
@@ -46,13 +46,13 @@ namespace Nop.Plugin.Payments.PayCenter.Components
                         decimal.TryParse(opts[0], out price);
                         int installments;
                         int.TryParse(opts[1], out installments);
-                        d.Add(price, installments);
+                        steps.Add(price, installments);
                     
 
                 }
                 // This follows the same rule as the checkout list. Steps must rise, and a price at
                 // or above every amount gives 0.
-                var actual = d.Where(c => c.Key > productPrice).FirstOrDefault().Value;
+                var actual = steps.Where(c => c.Key > productPrice).FirstOrDefault().Value;
                 return actual;
             }
             catch (Exception ex)
@@ -75,7 +75,7 @@ namespace Nop.Plugin.Payments.PayCenter.Components
                 // Zones that pass any other model render nothing.
                 if (pdm == null && pom == null) return Content("");
 
-                int dosis = 0;
+                int installments = 0;
 
                 string customMaxInstallments;
 
@@ -86,11 +86,11 @@ namespace Nop.Plugin.Payments.PayCenter.Components
                     pdm.CustomProperties.TryGetValue("NcMaxInstallments", out customMaxInstallments);
                     if (customMaxInstallments == null)
                     {
-                        dosis = GetMaximumInstallments(formula, pdm.ProductPrice.PriceValue);
+                        installments = GetMaximumInstallments(formula, pdm.ProductPrice.PriceValue);
                     }
                     else
                     {
-                        dosis = int.Parse(customMaxInstallments);
+                        installments = int.Parse(customMaxInstallments);
                     }
                 }
 
@@ -100,22 +100,22 @@ namespace Nop.Plugin.Payments.PayCenter.Components
                     pom.CustomProperties.TryGetValue("NcMaxInstallments", out customMaxInstallments);
                     if (customMaxInstallments == null)
                     {
-                        dosis = GetMaximumInstallments(formula, pom.ProductPrice.PriceValue);
+                        installments = GetMaximumInstallments(formula, pom.ProductPrice.PriceValue);
                     }
                     else
                     {
-                        dosis = int.Parse(customMaxInstallments);
+                        installments = int.Parse(customMaxInstallments);
                     }
                 }
 
 
                 // An empty result is returned whenever no positive count was found or an error was
                 // logged.
-                if (dosis > 0)
+                if (installments > 0)
                 {
                     var model = new InstallmentModel();
 
-                    model.Installments = dosis;
+                    model.Installments = installments;
 
                     return View("~/Plugins/Payments.PayCenter/Views/PaymentPayCenter/ProductInfo.cshtml",model);
                 }
