@@ -175,9 +175,8 @@ namespace Nop.Plugin.Payments.PayCenter
                 hash = Convert.ToBase64String(hasher.Hash);
 
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                String message = "Error in HashCode : " + ex.Message;
             }
             return hash;
         }
@@ -229,13 +228,10 @@ namespace Nop.Plugin.Payments.PayCenter
             // euro). The order's own currency is not consulted.
             decimal orderTotal = postProcessPaymentRequest.Order.OrderTotal;
 
-            string Password = _payCenterPaymentSettings.ConfirmationPwd;
             var customer = await _customerService.GetCustomerByIdAsync(postProcessPaymentRequest.Order.CustomerId);
             var BillingAddr = await _customerService.GetCustomerBillingAddressAsync(customer);
             string billCountry = "300";
-            // The billing state is read from the city, but the request uses the literal "B" for
-            // both state fields.
-            string billState = BillingAddr.City;
+            // The request uses the literal "B" for both state fields.
             string billZip = BillingAddr.ZipPostalCode;
             string billCity = BillingAddr.City;
             string billAddress = BillingAddr.Address1;

@@ -66,11 +66,10 @@ namespace Nop.Plugin.Payments.PayCenter.Components
             {
                 var oneTimeText = await _localizationService.GetResourceAsync("Plugins.Payments.PayCenter.Fields.OneTime");
                 var nointerestText = await _localizationService.GetResourceAsync("Plugins.Payments.PayCenter.Fields.WithNoInstallments");
-                string types = await _localizationService.GetResourceAsync("Plugins.Payments.PayCenter.Fields.InterestFree");
+                var installmentType = await _localizationService.GetResourceAsync("Plugins.Payments.PayCenter.Fields.InterestFree");
                 // The first entry stands for paying in one go; its value is the localized text,
                 // not a number.
                 model.Installments.Add(new SelectListItem() { Text = oneTimeText, Value = nointerestText });
-                var installmentType = types;
                 model.installmentTitle = string.Format(await _localizationService.GetResourceAsync("Plugins.Payments.PayCenter.Fields.InterestInfo"),
                     installmentType);
                 string text = await _localizationService.GetResourceAsync("Plugins.Payments.PayCenter.Fields.installmentsTitle");

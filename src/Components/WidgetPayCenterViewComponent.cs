@@ -65,8 +65,6 @@ namespace Nop.Plugin.Payments.PayCenter.Components
 
         public async Task<IViewComponentResult> InvokeAsync(string widgetZone, object additionalData)
         {
-
-            var routeData = Url.ActionContext.RouteData;
             try
             {
                 var pdm = additionalData as ProductDetailsModel;
